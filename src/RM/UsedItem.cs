@@ -135,7 +135,7 @@ namespace RM
 			foreach(DictionaryEntry de in holdedItemsItemToCE)
 			{
 				Item.CraftEntry ce = (Item.CraftEntry) de.Value;
-				ce.count -= pl * selfItem.GetCountNeededItems(ce.item);
+				ce.count -= SelfItem.GetCraftCount(pl) * selfItem.GetCountNeededItems(ce.item);
 				if (0 >= ce.count)
 					toRemove.Add(de.Key);
 			}

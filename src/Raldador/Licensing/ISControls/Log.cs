@@ -74,6 +74,7 @@ namespace Raldador.Licensing.ISControls
             // 
             this.logBox.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right);
             this.logBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
+            this.logBox.IntegralHeight = false;
             this.logBox.Location = new System.Drawing.Point(0, 0);
             this.logBox.Name = "logBox";
             this.logBox.Size = new System.Drawing.Size(448, 108);

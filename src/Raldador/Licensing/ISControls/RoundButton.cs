@@ -165,6 +165,7 @@ namespace Raldador.Licensing.ISControls
 			// define disabled surface stuff
 			_brush01 = new SolidBrush(Color.FromArgb(64, 201, 199, 186));
 			_brush02 = new SolidBrush(Color.FromArgb(245, 244, 234));
+			rects1 = new Rectangle[] {new Rectangle(2, 2, w - 4, h - 4)};
 
 			// disabled outline
 			_pen01 = new Pen(Color.FromArgb(201, 199, 186));
