@@ -86,6 +86,11 @@ namespace Crafter.Tests
 			log.Clear();
 			Assert.Empty(box.Items);
 			Assert.Empty(lines);
+			// An empty list with focus is drawn with index -1.
+			MethodInfo draw = typeof(Log).GetMethod("logBox_DrawItem", BindingFlags.NonPublic | BindingFlags.Instance);
+			using(Bitmap bitmap = new Bitmap(10, 10))
+			using(Graphics graphics = Graphics.FromImage(bitmap))
+				draw.Invoke(log, new object[] {box, new DrawItemEventArgs(graphics, box.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.Focus)});
 		}
 
 		private static int LineColour(object line)

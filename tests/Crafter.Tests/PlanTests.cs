@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Threading;
 using RM;
 using RM.ArtisanNM;
 using Xunit;
@@ -76,6 +77,35 @@ namespace Crafter.Tests
 			foreach(CraftedItem target in project.Targets)
 				mana += target.GetManaForCraft();
 			Assert.Equal(32, mana);
+		}
+
+		[Fact]
+		public void RecipeCycleIsWalkedOnce()
+		{
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "bar;Слиток;1;9;block*1\nblock;Блок;2;1;bar*9\n");
+				Item.LoadItems(file);
+				int needed = 0, mana = 0;
+				// Under Mono a stack overflow can end only the thread that runs into it, so the
+				// walk runs on its own thread and the counts are checked after it.
+				Thread thread = new Thread(delegate()
+				{
+					Project project = new Project(new string[] {"block"});
+					project.Calculate(null);
+					needed = project.GetCraftedItem("bar").Needed;
+					mana = project.Targets[0].GetManaForCraft();
+				});
+				thread.Start();
+				thread.Join();
+				Assert.Equal(9, needed);
+				Assert.Equal(3, mana);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		[Fact]

@@ -88,6 +88,7 @@ namespace RM.ArtisanNM
 		private bool isCraftChecked = false;
 		private int craftAvaiable = 0;
 		private int freeCount = 0;
+		private bool isManaCounting = false;
 		
 		
 		public CraftedItem(Item item)
@@ -111,11 +112,13 @@ namespace RM.ArtisanNM
 		}
 		/// <summary>
 		/// Parents are processed first so their Needed, and hence their CraftCount, is final before
-		/// it is summed here. A target's Needed is left as the project set it.
+		/// it is summed here. A target's Needed is left as the project set it. The flag is set
+		/// first, so a recipe cycle ends at this node.
 		/// </summary>
 		public void ProcessItem(Project project)
 		{
 			if(isPassed)  return;
+			isPassed = true;
 			foreach(CraftedItem pci in ParentCraftedItems)
 			{
 				if(!pci.IsPassed)
@@ -129,7 +132,6 @@ namespace RM.ArtisanNM
 					needed += pci.GetNeededResCount(item);
 				}
 			}
-			isPassed = true;
 		}
 
 		
@@ -189,10 +191,12 @@ namespace RM.ArtisanNM
 		}
 		
 		/// <summary>
-		/// Clears only the per-run flags and counters; Available and Needed are kept.
+		/// Clears only the per-run flags and counters; Available and Needed are kept. A node that
+		/// is already clear ends the walk, so a recipe cycle is walked once.
 		/// </summary>
 		public void Reset()
 		{
+			if(!IsPassed && !IsCraftChecked) return;
 			IsPassed = false;
 			IsCraftChecked = false;
 			craftAvaiable = 0;
@@ -202,13 +206,16 @@ namespace RM.ArtisanNM
 		
 		/// <summary>
 		/// There is no visited check, so a component reached through two parents is counted once
-		/// per path.
+		/// per path. A node already on the path counts 0, so a recipe cycle is walked once.
 		/// </summary>
 		public int GetManaForCraft()
 		{
+			if(isManaCounting) return 0;
+			isManaCounting = true;
 			int res = CraftCount * item.Mana;
 			foreach(CraftedItem ci in ChildCraftedItems)
 				res += ci.GetManaForCraft();
+			isManaCounting = false;
 			return res;
 		}
 		
@@ -241,13 +248,14 @@ namespace RM.ArtisanNM
 		private static CraftedItem LoadParents(Item item, Hashtable ItemNameToItem, Hashtable CreatedCraftedItems)
 		{
 			// Memoized by Item, so each item gets one node even when it is reached as a parent
-			// several times.
+			// several times. The node is stored before its parents are sought, so a recipe cycle
+			// finds it and ends there.
 			if(CreatedCraftedItems[item] != null)
 				return (CraftedItem)CreatedCraftedItems[item];
 
-			ArrayList parents = FindParentItems(item, CreatedCraftedItems, ItemNameToItem);
-			CraftedItem res = new CraftedItem(item, parents, null, 0);
+			CraftedItem res = new CraftedItem(item, new ArrayList(), null, 0);
 			CreatedCraftedItems[item] = res;
+			res.ParentCraftedItems.AddRange(FindParentItems(item, CreatedCraftedItems, ItemNameToItem));
 			return res;
 		}
 		private static void LoadChilds(Item item, Hashtable ItemNameToItem, Hashtable CreatedCraftedItems)

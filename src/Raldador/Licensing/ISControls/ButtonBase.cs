@@ -87,16 +87,6 @@ namespace Raldador.Licensing.ISControls
 			base.Dispose(disposing);
 		}
 
-		/// <summary>
-		/// The Region follows the size; the derived classes build their brushes only while it is
-		/// set.
-		/// </summary>
-		protected override void OnSizeChanged(EventArgs e)
-		{
-			Region = new Region(new Rectangle(0, 0, Width, Height));
-			base.OnSizeChanged(e);
-		}
-
 		protected override void OnMouseEnter(EventArgs e)
 		{
 			SetState(States.MouseOver);

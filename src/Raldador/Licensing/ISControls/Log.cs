@@ -55,6 +55,8 @@ namespace Raldador.Licensing.ISControls
                 {
                     components.Dispose();
                 }
+                // Each line owns its brush; Clear disposes them.
+                Clear();
             }
             base.Dispose(disposing);
             fontBrushWhite.Dispose();
@@ -121,6 +123,9 @@ namespace Raldador.Licensing.ISControls
         {
             e.DrawBackground();
             e.DrawFocusRectangle();
+
+            // An empty list with focus is drawn with index -1: only its background and focus.
+            if(e.Index < 0) return;
 
             Brush fontBrush;
 

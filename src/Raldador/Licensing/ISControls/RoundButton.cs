@@ -135,19 +135,16 @@ namespace Raldador.Licensing.ISControls
 
 		protected override void OnParentChanged(EventArgs e)
 		{
-			if (Parent == null) return;
 			// Alpha 0 makes the back color transparent while keeping the parent's RGB, so the
 			// rounded corners show the parent through.
-			BackColor = Color.FromArgb(0, Parent.BackColor);
+			if (Parent != null)
+				BackColor = Color.FromArgb(0, Parent.BackColor);
 			base.OnParentChanged(e);
 		}
 
 		protected override void CreatePensBrushes()
 		{
 			DisposePensBrushes();
-			// With no Region the method returns right after disposing, leaving nothing new to draw
-			// with.
-			if (Region == null) return;
 			int w = Width, h = Height;
 
 			// define overall base rect brush
@@ -210,6 +207,7 @@ namespace Raldador.Licensing.ISControls
 		protected override void DisposePensBrushes()
 		{
 			// brushes
+			if (brush00 != null) brush00.Dispose();
 			if (brush01 != null) brush01.Dispose();
 			if (brush05 != null) brush05.Dispose();
 			// hover pens
@@ -271,30 +269,36 @@ namespace Raldador.Licensing.ISControls
 		// rounded rect with defined radius
 		void DrawRect(Graphics e, Pen p, Rectangle r)
 		{
-			e.DrawPath(p, CreateRoundRectPath(r, radius));
+			using (GraphicsPath path = CreateRoundRectPath(r, radius))
+				e.DrawPath(p, path);
 		}
 		void DrawRect(Graphics e, Pen p, int x, int y, 
 			int w, int h)
 		{
-			e.DrawPath(p, CreateRoundRectPath(x, y, w, h, radius));
+			using (GraphicsPath path = CreateRoundRectPath(x, y, w, h, radius))
+				e.DrawPath(p, path);
 		}
 		void DrawRect(Graphics e, Pen p)
 		{
-			e.DrawPath(p, CreateRoundRectPath(ClientRectangle, radius));
+			using (GraphicsPath path = CreateRoundRectPath(ClientRectangle, radius))
+				e.DrawPath(p, path);
 		}
 
 		void FillRRect(Graphics e, Brush b, int x, int y,
 			int w, int h)
 		{
-			e.FillPath(b, CreateRoundRectPath(x, y, w, h, radius));
+			using (GraphicsPath path = CreateRoundRectPath(x, y, w, h, radius))
+				e.FillPath(b, path);
 		}
 		void FillRRect(Graphics e, Brush b)
 		{
-			e.FillPath(b, CreateRoundRectPath(ClientRectangle, radius));
+			using (GraphicsPath path = CreateRoundRectPath(ClientRectangle, radius))
+				e.FillPath(b, path);
 		}
 		void FillRRect(Graphics e, Brush b, Rectangle rect)
 		{
-			e.FillPath(b, CreateRoundRectPath(rect, radius));
+			using (GraphicsPath path = CreateRoundRectPath(rect, radius))
+				e.FillPath(b, path);
 		}
 
 		void DrawHover(Graphics g, Pen pen1, Pen pen2)

@@ -32,6 +32,8 @@ namespace Raldador.Licensing.ISControls
 				font, rectf, sf);
 			Rectangle brect = Rectangle.Round(
 				regions[0].GetBounds(graphics));
+			regions[0].Dispose();
+			sf.Dispose();
 			return new Size(
 				brect.Width, brect.Height);
 		}
