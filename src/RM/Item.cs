@@ -97,11 +97,6 @@ namespace RM
 			return ce.count;
 		}
 
-		public int GetNeededItems(Item component)
-		{
-			return GetCountNeededItems(component);
-		}
-
 		public int CompareTo(object obj)
 		{
 			if(!(obj is Item)) return 0;

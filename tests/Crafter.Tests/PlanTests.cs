@@ -56,13 +56,13 @@ namespace Crafter.Tests
 			CraftedItem iron = project.GetCraftedItem("iron");
 			Assert.Equal(5, iron.Needed);
 			Assert.Equal(4, iron.CraftCount);
-			Assert.Equal(3, iron.CraftAvaiable);
+			Assert.Equal(3, iron.CraftAvailable);
 			Assert.Equal(1, iron.MissingCount);
 			Assert.Equal(-1, iron.FreeCount);
 			Assert.Equal(1, iron.OutCount);
 			Assert.Equal(2, project.GetCraftedItem("ore").MissingCount);
 			Assert.Equal(0, project.GetCraftedItem("coal").CraftCount);
-			Assert.Equal(4, project.GetCraftedItem("plank").CraftAvaiable);
+			Assert.Equal(4, project.GetCraftedItem("plank").CraftAvailable);
 			Assert.Equal(0, project.GetCraftedItem("sword").MissingCount);
 			Assert.Equal(1, project.GetCraftedItem("axe").MissingCount);
 

@@ -5,14 +5,11 @@ using System.Drawing;
 namespace RM.ArtisanNM
 {
 	/// <summary>
-	/// Summary description for CraftedItem.
+	/// One node of the component graph: parents are the items that consume this item, and
+	/// children are the components it consumes.
 	/// </summary>
 	public class CraftedItem : IComparable
 	{
-		/// <summary>
-		/// One node of the component graph: parents are the items that consume this item, and
-		/// children are the components it consumes.
-		/// </summary>
 		public Item Item
 		{
 			get{return item;}
@@ -40,9 +37,9 @@ namespace RM.ArtisanNM
 			get{return isCraftChecked;}
 			set{isCraftChecked = value;}
 		}
-		public int CraftAvaiable
+		public int CraftAvailable
 		{
-			get{return craftAvaiable;}
+			get{return craftAvailable;}
 		}
 		public int FreeCount
 		{
@@ -76,7 +73,7 @@ namespace RM.ArtisanNM
 			{
 				// Clamped at zero. For example, needed 10, available 3 and craftable 4 leaves 3
 				// missing.
-				int res = needed - Available - CraftAvaiable;
+				int res = needed - Available - CraftAvailable;
 				return res >= 0 ? res : 0;
 			}
 		}
@@ -86,7 +83,7 @@ namespace RM.ArtisanNM
 		private int available = 0;
 		private int needed = 0;
 		private bool isCraftChecked = false;
-		private int craftAvaiable = 0;
+		private int craftAvailable = 0;
 		private int freeCount = 0;
 		private bool isManaCounting = false;
 		
@@ -145,7 +142,7 @@ namespace RM.ArtisanNM
 			// crafted only once per Calculate.
 			if(IsCraftChecked) return;
 			IsCraftChecked = true;
-			craftAvaiable = 0;
+			craftAvailable = 0;
 			freeCount = available;
 			if(this.CraftCount == 0)
 			{
@@ -163,11 +160,11 @@ namespace RM.ArtisanNM
 			// This takes the full requirement, so FreeCount can go negative. A later parent
 			// sharing that child then gets 0 crafts from it.
 			foreach(CraftedItem ci in ChildCraftedItems)
-				ci.FreeCount -= item.GetNeededItems(ci.item) * CraftCount;
+				ci.FreeCount -= item.GetCountNeededItems(ci.item) * CraftCount;
 
 			int itemCraftCount = item.ResultCount * craftCountForThis;
 			freeCount += itemCraftCount;
-			craftAvaiable = itemCraftCount;
+			craftAvailable = itemCraftCount;
 
 			if(MissingCount == 0)
 				OnMessage(onLogHandler, level, Color.Blue, "Так, уже {0} достаточно!", item.Caption);
@@ -183,7 +180,7 @@ namespace RM.ArtisanNM
 			int res = 100000000;
 			foreach(CraftedItem ci in ChildCraftedItems)
 			{
-				int k = ci.FreeCount / item.GetNeededItems(ci.item);
+				int k = ci.FreeCount / item.GetCountNeededItems(ci.item);
 				if(k < 0) k = 0;
 				if( k < res) res = k;
 			}
@@ -199,7 +196,7 @@ namespace RM.ArtisanNM
 			if(!IsPassed && !IsCraftChecked) return;
 			IsPassed = false;
 			IsCraftChecked = false;
-			craftAvaiable = 0;
+			craftAvailable = 0;
 			freeCount = 0;
 			foreach(CraftedItem ci in ChildCraftedItems) ci.Reset();
 		}

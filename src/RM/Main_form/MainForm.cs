@@ -373,7 +373,7 @@ namespace RM.Main_form
 			foreach(CraftedItem ci in citems)
 			{
 				ListViewItem lvi = new ListViewItem(new string[] {ci.Item.Caption, ci.Available.ToString(),
-					ci.Needed.ToString(), ci.CraftCount.ToString(), ci.CraftAvaiable.ToString(), ci.MissingCount.ToString()});
+					ci.Needed.ToString(), ci.CraftCount.ToString(), ci.CraftAvailable.ToString(), ci.MissingCount.ToString()});
 				lvi.Tag = ci.Item.name;
 				listViewItems.Items.Add(lvi);
 				lvi.Selected = ci.Item.name == selected;
