@@ -176,16 +176,16 @@ namespace RM.ArtisanNM
 				DelItem(targetName);
 
 			// Sized for exactly one removal.
-			string[] newTargerNames= new string[Targets.Length-1];
+			string[] newTargetNames= new string[Targets.Length-1];
 			int newIndex = 0;
 			for(int i=0;i<Targets.Length;i++)
 			{
 				if(Targets[i] == null) continue;
 				if(Targets[i].Item.name != targetName)
-					newTargerNames[newIndex++] = Targets[i].Item.name;
+					newTargetNames[newIndex++] = Targets[i].Item.name;
 			}
 				
-			CreateTargetsArray(newTargerNames);
+			CreateTargetsArray(newTargetNames);
 		}
 		public void AddItem(string itemName)
 		{
