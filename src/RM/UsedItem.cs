@@ -163,10 +163,7 @@ namespace RM
 				int hr = GetHoldedItems(ce.item);
 				int nr = ce.count * cc;
 				if (hr < nr)
-				{
-					MissingItem x = new MissingItem(nr - hr, ce.item);
-					mi.Add(x);
-				}
+					mi.Add(new MissingItem(nr - hr, ce.item));
 			}
 			
 			return (MissingItem[])mi.ToArray(typeof(MissingItem));

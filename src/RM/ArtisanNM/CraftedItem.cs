@@ -279,8 +279,7 @@ namespace RM.ArtisanNM
 
 				foreach(DictionaryEntry entryNeeded in parentItem.neededResources)
 				{
-					Item check = Item.GetItem(((Item)entryNeeded.Key).name);
-					if(check.name ==  item.name)
+					if(((Item)entryNeeded.Key).name == item.name)
 					{
 						res.Add(LoadParents(parentItem, ItemNameToItem, CreatedCraftedItems));
 						// Stops after the first match so that a parent is added only once.

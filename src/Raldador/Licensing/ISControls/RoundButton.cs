@@ -310,15 +310,14 @@ namespace Raldador.Licensing.ISControls
 			// the client area.
 			r.Width -= 1;
 			r.Height -= 1;
-			int rad = radius;
 			using (GraphicsPath gp
 			   = CreateRoundRectPath(new Rectangle(r.Left + 1, r.Top + 1,
 											r.Width - 2, r.Height - 2),
-											rad))
+											radius))
 			{
 				using (GraphicsPath gp2
 				   = CreateRoundRectPath(new Rectangle(r.Left + 2, r.Top + 2,
-												r.Width - 4, r.Height - 4), rad-1))
+												r.Width - 4, r.Height - 4), radius - 1))
 				{
 					g.DrawPath(pen1, gp);
 					g.DrawPath(pen2, gp2);

@@ -26,9 +26,8 @@ namespace Raldador.Licensing.ISControls
 				size.Width, size.Height);
 			// A single range over the whole string, so regions[0] bounds all the text.
 			CharacterRange[] cr = {new CharacterRange(0, text.Length)};
-			Region[] regions = new Region[1];
 			sf.SetMeasurableCharacterRanges(cr);
-			regions = graphics.MeasureCharacterRanges(text, 
+			Region[] regions = graphics.MeasureCharacterRanges(text, 
 				font, rectf, sf);
 			Rectangle brect = Rectangle.Round(
 				regions[0].GetBounds(graphics));
