@@ -128,7 +128,7 @@ namespace RM.Main_form
 			// 
 			// button1
 			// 
-			this.button1.BackColor = System.Drawing.Color.FromArgb(0, 0xd4, 0xd0, 200);
+			this.button1.BackColor = System.Drawing.Color.FromArgb(0, 212, 208, 200);
 			this.button1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.button1.Hint = "";
 			this.button1.Image = ((System.Drawing.Image)(resources.GetObject("button1.Image")));

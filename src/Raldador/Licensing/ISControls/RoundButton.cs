@@ -26,7 +26,7 @@ namespace Raldador.Licensing.ISControls
 			pen18, pen19, pen20, pen21, pen22, _pen01,
 			_pen02;
 
-		[RefreshProperties(RefreshProperties.Repaint),DefaultValue(0x05)]
+		[RefreshProperties(RefreshProperties.Repaint),DefaultValue(5)]
 		public int Radius
 		{
 			get
@@ -267,38 +267,38 @@ namespace Raldador.Licensing.ISControls
 		}
 
 		// rounded rect with defined radius
-		void DrawRect(Graphics e, Pen p, Rectangle r)
+		void DrawRect(Graphics g, Pen p, Rectangle r)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(r, radius))
-				e.DrawPath(p, path);
+				g.DrawPath(p, path);
 		}
-		void DrawRect(Graphics e, Pen p, int x, int y, 
+		void DrawRect(Graphics g, Pen p, int x, int y, 
 			int w, int h)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(x, y, w, h, radius))
-				e.DrawPath(p, path);
+				g.DrawPath(p, path);
 		}
-		void DrawRect(Graphics e, Pen p)
+		void DrawRect(Graphics g, Pen p)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(ClientRectangle, radius))
-				e.DrawPath(p, path);
+				g.DrawPath(p, path);
 		}
 
-		void FillRRect(Graphics e, Brush b, int x, int y,
+		void FillRRect(Graphics g, Brush b, int x, int y,
 			int w, int h)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(x, y, w, h, radius))
-				e.FillPath(b, path);
+				g.FillPath(b, path);
 		}
-		void FillRRect(Graphics e, Brush b)
+		void FillRRect(Graphics g, Brush b)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(ClientRectangle, radius))
-				e.FillPath(b, path);
+				g.FillPath(b, path);
 		}
-		void FillRRect(Graphics e, Brush b, Rectangle rect)
+		void FillRRect(Graphics g, Brush b, Rectangle rect)
 		{
 			using (GraphicsPath path = CreateRoundRectPath(rect, radius))
-				e.FillPath(b, path);
+				g.FillPath(b, path);
 		}
 
 		void DrawHover(Graphics g, Pen pen1, Pen pen2)
