@@ -87,7 +87,7 @@ namespace Raldador.Licensing.ISControls
 					case States.Normal:
 						// normal base rounded rect
 						Rectangle nr = ClientRectangle;
-						// Trimming one pixel from the width keeps the white surface inside the
+						// Trimming two pixels from the width keeps the white surface inside the
 						// right edge of the base fill.
 						nr.Width -= 2;
 						FillRRect(e.Graphics, brush01, nr);
